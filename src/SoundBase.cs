@@ -256,7 +256,7 @@ public class SoundBase : MonoBehaviour
     /// <summary>
     /// 步长 must be nonzero, because the modulo and division throw DivideByZeroException on 0.
     /// </summary>
-    public static void set_Rate(float 起始值, float 终值, int 步长)
+    public static void set_Rate(float 起始值, float 终值, int 步长 = 1)
     {
         起始值--;
         if (_soundlist == null || _soundlist.Count < 1)

@@ -1,0 +1,39 @@
+// Stand-in for Unity's WWW: a real HTTP request, made when the object is created. The setting
+// UNITY_WWW_HOST (http://127.0.0.1:PORT) replaces the scheme and host of every address.
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+
+namespace UnityEngine
+{
+    public class WWW
+    {
+        static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
+        public string text = "";
+        public string error;
+        public byte[] bytes = new byte[0];
+        public bool isDone = true;
+
+        public WWW(string url) : this(url, null, null) { }
+        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+        {
+            string host = Environment.GetEnvironmentVariable("UNITY_WWW_HOST");
+            if (!string.IsNullOrEmpty(host)) url = host.TrimEnd('/') + new Uri(url).PathAndQuery;
+            try
+            {
+                var request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
+                if (postData != null)
+                {
+                    request.Content = new ByteArrayContent(postData);
+                    foreach (var h in headers ?? new Dictionary<string, string>())
+                        if (!request.Content.Headers.TryAddWithoutValidation(h.Key, h.Value)) request.Headers.TryAddWithoutValidation(h.Key, h.Value);
+                }
+                var response = http.Send(request);
+                bytes = response.Content.ReadAsByteArrayAsync().Result;
+                text = System.Text.Encoding.UTF8.GetString(bytes);
+                if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
+            }
+            catch (Exception e) { error = e.GetBaseException().Message; }
+        }
+    }
+}

@@ -94,6 +94,7 @@ namespace UnityEngine
         public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
         public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+        /// <summary>Objects switched off themselves are passed over, with what is under them.</summary>
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var list = new List<T>();
@@ -102,7 +103,7 @@ namespace UnityEngine
         }
         static void Collect<T>(GameObject g, List<T> list, bool all)
         {
-            if (!all && !g.activeInHierarchy) return;
+            if (!all && !g.active) return;
             list.AddRange(g.GetComponents<T>());
             foreach (var child in g.transform.children.ToArray()) Collect(child.gameObject, list, all);
         }

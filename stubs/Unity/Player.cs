@@ -166,6 +166,7 @@ public static partial class Player
             case UIProgressBar bar: return "slider " + bar.value.ToString("0.###", CultureInfo.InvariantCulture) + off;
             case UIToggle toggle: return "toggle " + (toggle.value ? "on" : "off");
             case AudioSource a: return "audio" + (a.clip == null ? "" : " " + a.clip.name) + (a.isPlaying ? " playing" : "");
+            case LineRenderer l: return "line" + string.Concat(Enumerable.Range(0, l.positionCount).Select(i => " " + l.GetPosition(i)));
             case SpriteRenderer r: return "renderer" + (r.sprite == null ? "" : " \"" + r.sprite.name + "\"");
             default: return c.GetType().Name + off;
         }

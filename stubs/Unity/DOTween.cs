@@ -28,9 +28,9 @@ namespace DG.Tweening
         {
             if (killed) return true;
             if (!started) { started = true; begin?.Invoke(); }
-            float p = duration <= 0 ? 1 : Math.Min(1, t / duration);
-            apply?.Invoke(p);
-            return t >= duration;
+            bool done = t >= duration - 1e-4f;
+            apply?.Invoke(done ? 1 : t / duration);
+            return done;
         }
     }
     public class Tweener : Tween { }
@@ -50,7 +50,7 @@ namespace DG.Tweening
         {
             if (killed) return true;
             foreach (var (at, tween) in items) if (t >= at) tween.Run(t - at);
-            return t >= duration;
+            return t >= duration - 1e-4f;
         }
     }
 

@@ -76,7 +76,7 @@ public class DevelopRate : MonoBehaviour
 	{
 		if (SoundBase._soundlist == null) 
 			return;
-		_is调整频率 = false;
+		SoundBase._is调整频率 = false;
 		_频率.GetComponentsInChildren<UISprite>()[1].enabled = false;
 		_音量.GetComponentsInChildren<UISprite>()[1].enabled = true;
 		
@@ -111,7 +111,7 @@ public class DevelopRate : MonoBehaviour
 	{
 		if (SoundBase._soundlist == null) 
 			return;
-		_is调整频率 = true; 
+		SoundBase._is调整频率 = true; 
 		_频率.GetComponentsInChildren<UISprite>()[1].enabled = true;
 		_音量.GetComponentsInChildren<UISprite>()[1].enabled = false;
 		

@@ -202,6 +202,7 @@ public class GuanKa_rhythm : GuanKaBase
     private void do_试听声音后事件()
     {
         _is评分 = false;
+        en_游戏状态 = enum_游戏状态.等待用户点击试听;
         num = 0;
         score = 0;
         i_当前节奏点 = 0;

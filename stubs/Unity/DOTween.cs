@@ -28,9 +28,11 @@ namespace DG.Tweening
         {
             if (killed) return true;
             if (!started) { started = true; begin?.Invoke(); }
-            float p = duration <= 0 ? 1 : Math.Min(1, t / duration);
+            // Done within 1e-4 s of the duration, as WaitForSeconds is, so frame sums that fall short by rounding still end.
+            bool done = t >= duration - 1e-4f;
+            float p = duration <= 0 || done ? 1 : Math.Min(1, t / duration);
             apply?.Invoke(p);
-            return t >= duration;
+            return done;
         }
     }
     public class Tweener : Tween { }
@@ -50,7 +52,7 @@ namespace DG.Tweening
         {
             if (killed) return true;
             foreach (var (at, tween) in items) if (t >= at) tween.Run(t - at);
-            return t >= duration;
+            return t >= duration - 1e-4f;
         }
     }
 

@@ -345,7 +345,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>One frame: Start, Update, coroutines, tweens and sounds, OnPostRender, then the destroys.</summary>
+        /// <summary>One frame: Start, Update, tweens and sounds, coroutines, OnPostRender, then the destroys.</summary>
         public static void Step()
         {
             Time.deltaTime = FrameTime;
@@ -353,6 +353,9 @@ namespace UnityEngine
             var behaviours = objects.Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.components.ToArray()).OfType<MonoBehaviour>().ToArray();
             foreach (var m in behaviours) if (m.awoken && !m.started && m.enabled && !m.destroyed) { m.started = true; Call(m, "Start"); }
             foreach (var m in behaviours) if (m.started && m.enabled && !m.destroyed && m.gameObject.activeInHierarchy) Call(m, "Update");
+            // Tweens run in Update (DOTween's own component), before coroutines resume, as in Unity.
+            foreach (var t in tickers.ToArray())
+                try { t(); } catch (Exception e) { LogException(e); }
             foreach (var c in coroutines.ToArray())
             {
                 if (c.done) continue;
@@ -360,8 +363,6 @@ namespace UnityEngine
                 if (Ready(c)) Resume(c);
             }
             coroutines.RemoveAll(c => c.done);
-            foreach (var t in tickers.ToArray())
-                try { t(); } catch (Exception e) { LogException(e); }
             foreach (var cam in objects.Where(g => !g.destroyed && g.activeInHierarchy && g.GetComponent<Camera>() != null).ToArray())
                 foreach (var m in cam.GetComponents<MonoBehaviour>()) if (m.enabled) Call(m, "OnPostRender");
             Input.EndFrame();

@@ -20,6 +20,7 @@ public class Game
         if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
         Directory.CreateDirectory(DataPath);
         if (config != null) File.WriteAllText(Path.Combine(DataPath, "config.txt"), config);
+        Configure._dict = null; // a fresh start, as a new process has
         Engine.Output = Lines.Add;
         Engine.quit = false;
         Player.Load(scene);

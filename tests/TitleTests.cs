@@ -12,7 +12,7 @@ public class TitleTests
         "\r\n1=" + stars1 + "\r\n2=" + stars2 + string.Concat(Enumerable.Range(3, 19).Select(i => "\r\n" + i + "=-1"));
 
     /// <summary>The game as a fresh start of the program finds it: no progress read yet.</summary>
-    static Game Fresh(string config = null) { var game = new Game(config: config); Configure._dict = null; return game; }
+    static Game Fresh(string config = null) { return new Game(config: config); }
 
     [Fact]
     public void Opening_plays_the_music_then_shows_the_buttons()

@@ -28,9 +28,9 @@ namespace DG.Tweening
         {
             if (killed) return true;
             if (!started) { started = true; begin?.Invoke(); }
-            float p = duration <= 0 ? 1 : Math.Min(1, t / duration);
-            apply?.Invoke(p);
-            return t >= duration;
+            bool done = t >= duration - 1e-4f; // summed frame times fall a hair short of the duration
+            apply?.Invoke(done ? 1 : t / duration);
+            return done;
         }
     }
     public class Tweener : Tween { }

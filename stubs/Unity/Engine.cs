@@ -113,7 +113,8 @@ namespace UnityEngine
             foreach (var c in components.ToArray()) if (c is MonoBehaviour && !c.destroyed) Engine.Call(c, method, args);
         }
 
-        /// <summary>"A/B" finds child B of the active root A; a plain name searches every active object.</summary>
+        /// <summary>"A/B" finds child B of the active root A, B active or not (as Unity's path lookup does); a plain
+        /// name searches every active object.</summary>
         public static GameObject Find(string name)
         {
             string path = name.TrimStart('/');
@@ -125,7 +126,7 @@ namespace UnityEngine
                 {
                     if (parts.Length == 1) return g;
                     var t = g.transform.Find(parts[1]);
-                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+                    if (t != null) return t.gameObject;
                 }
             }
             if (!name.Contains("/"))

@@ -133,7 +133,7 @@ public class RhythmOrderSelectTests
         Assert.Equal("ABCDEF", string.Concat(icons.Select(t => t.GetComponentInChildren<UILabel>().text)));
         Assert.Equal(MainMgr.mission.标准.Split(',').OrderBy(s => s), icons.Select(t => t.name).OrderBy(s => s));
         game.Do("click " + Grid12 + "duoxuan10_1ok", "click " + Grid12 + "duoxuan10_3ok", "click " + Grid12 + "duoxuan10_5ok", "click " + UFO);
-        Assert.Equal("成功", game.Get<UILabel>("UI Root/Mgr/12/point(Clone)").text);
+        Assert.Equal("成功", game.Get<UILabel>("UI Root/Mgr/12/point(Clone)/content").text);
         game.Wait(2.5f);
         Assert.NotNull(game.Find("UI Root/Mgr/12/NextPoint(Clone)"));
     }
@@ -149,7 +149,7 @@ public class RhythmOrderSelectTests
         var game = Level(12).Wait(4);
         foreach (var p in picks.Split(',')) game.Do("click " + Grid12 + "duoxuan10_" + p);
         game.Do("click " + UFO);
-        Assert.Equal(result, game.Get<UILabel>("UI Root/Mgr/12/point(Clone)").text);
+        Assert.Equal(result, game.Get<UILabel>("UI Root/Mgr/12/point(Clone)/content").text);
         Assert.Equal(result == "成功" ? "" : "过关失败", game.Get<UILabel>("UI Root/Mgr/12/object/score").text);
     }
 }

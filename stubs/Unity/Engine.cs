@@ -94,18 +94,19 @@ namespace UnityEngine
         public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
         public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-        /// <summary>Objects switched off themselves are passed over, with what is under them.</summary>
+        /// <summary>The object asked is searched even when switched off (as in Unity); below it, objects switched
+        /// off themselves are passed over, with what is under them.</summary>
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var list = new List<T>();
-            Collect(this, list, includeInactive);
+            Collect(this, list, true, includeInactive);
             return list.ToArray();
         }
-        static void Collect<T>(GameObject g, List<T> list, bool all)
+        static void Collect<T>(GameObject g, List<T> list, bool self, bool all)
         {
-            if (!all && !g.active) return;
+            if (!self && !all && !g.active) return;
             list.AddRange(g.GetComponents<T>());
-            foreach (var child in g.transform.children.ToArray()) Collect(child.gameObject, list, all);
+            foreach (var child in g.transform.children.ToArray()) Collect(child.gameObject, list, false, all);
         }
 
         public void SendMessage(string method, params object[] args)
@@ -113,7 +114,8 @@ namespace UnityEngine
             foreach (var c in components.ToArray()) if (c is MonoBehaviour && !c.destroyed) Engine.Call(c, method, args);
         }
 
-        /// <summary>"A/B" finds child B of the active root A; a plain name searches every active object.</summary>
+        /// <summary>"A/B" finds child B of the active root A, B active or not (as Unity's path lookup does); a plain
+        /// name searches every active object.</summary>
         public static GameObject Find(string name)
         {
             string path = name.TrimStart('/');
@@ -125,7 +127,7 @@ namespace UnityEngine
                 {
                     if (parts.Length == 1) return g;
                     var t = g.transform.Find(parts[1]);
-                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+                    if (t != null) return t.gameObject;
                 }
             }
             if (!name.Contains("/"))

@@ -89,6 +89,13 @@ public class SingingTests
             // Level 21 follows level 20 only; the jump passes a level once a game was started, as after going back to the title.
             new Game().Do("wait 2", "click UI Root/btn/btnGrid/start");
             var game = Jump(20).Do("key S", "wait 2", "click UI Root/Mgr/20/NextPoint(Clone)/cancel", "wait 12", "click UI Root/Mgr/21/pic/sound");
+            if (UnityEngine.Application.internetReachability == UnityEngine.NetworkReachability.NotReachable)
+            {   // no network on this machine: the press shows the notice and sends nothing
+                game.Do("press UI Root/btn/UFO", "wait 1", "release UI Root/btn/UFO");
+                Assert.Equal("当前没有网络", game.Get<UILabel>("UI Root/Mgr/obj").text);
+                Assert.DoesNotContain(game.Lines, l => l.Contains("server_api"));
+                return;
+            }
             Sing(game, sound ? Wav((200, 1), (250, 1)) : null, 2);
             Assert.Contains("play UI Root/btn/UFO Microphone 10.00s", game.Lines);
             Assert.Contains(game.Lines, l => l.StartsWith("log: {") && l.Contains(sound ? "\"result\":[\"" + word + "\"]" : "\"err_no\":3301"));

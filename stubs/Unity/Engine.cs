@@ -94,18 +94,19 @@ namespace UnityEngine
         public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
         public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-        /// <summary>Objects switched off themselves are passed over, with what is under them.</summary>
+        /// <summary>The object asked is searched even when switched off (as in Unity); below it, objects switched
+        /// off themselves are passed over, with what is under them.</summary>
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var list = new List<T>();
-            Collect(this, list, includeInactive);
+            Collect(this, list, true, includeInactive);
             return list.ToArray();
         }
-        static void Collect<T>(GameObject g, List<T> list, bool all)
+        static void Collect<T>(GameObject g, List<T> list, bool self, bool all)
         {
-            if (!all && !g.active) return;
+            if (!self && !all && !g.active) return;
             list.AddRange(g.GetComponents<T>());
-            foreach (var child in g.transform.children.ToArray()) Collect(child.gameObject, list, all);
+            foreach (var child in g.transform.children.ToArray()) Collect(child.gameObject, list, false, all);
         }
 
         public void SendMessage(string method, params object[] args)

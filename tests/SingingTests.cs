@@ -86,9 +86,10 @@ public class SingingTests
         Environment.SetEnvironmentVariable("UNITY_WWW_HOST", "http://127.0.0.1:" + server.Port);
         try
         {
-            // Level 21 follows level 20 only; the jump passes a level once a game was started, as after going back to the title.
-            new Game().Do("wait 2", "click UI Root/btn/btnGrid/start");
-            var game = Jump(20).Do("key S", "wait 2", "click UI Root/Mgr/20/NextPoint(Clone)/cancel", "wait 12", "click UI Root/Mgr/21/pic/sound");
+            // Level 21 follows level 20 only: icon 20 open, the pass popup's go-on.
+            var game = new Game(config: string.Concat(Enumerable.Range(1, 21).Select(i => "\r\n" + i + "=" + (i < 20 ? 3 : 20 - i))))
+                .Do("wait 2", "click UI Root/btn/btnGrid/start", "click UI Root/btn/scorllView/Scroll View/grid/20", "wait 8",
+                    "key S", "wait 2", "click UI Root/Mgr/20/NextPoint(Clone)/cancel", "wait 12", "click UI Root/Mgr/21/pic/sound");
             if (UnityEngine.Application.internetReachability == UnityEngine.NetworkReachability.NotReachable)
             {   // no network on this machine: the press shows the notice and sends nothing
                 game.Do("press UI Root/btn/UFO", "wait 1", "release UI Root/btn/UFO");

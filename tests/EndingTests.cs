@@ -23,5 +23,6 @@ public class EndingTests
 
         game.Wait(2).Do("click UI Root/btn/btnGrid/start");
         Assert.All(Enumerable.Range(1, 21), i => Assert.Equal(3, Configure._dict[i]));
+        Assert.True(game.Get<UITexture>("UI Root/btn/scorllView/Scroll View/grid/20/grid/Stars_3").enabled);
     }
 }

@@ -13,7 +13,12 @@ public class Game
     public static readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
     public readonly List<string> Lines = new List<string>();
 
-    static Game() { Environment.SetEnvironmentVariable("UNITY_DATA_PATH", DataPath); }
+    static Game()
+    {
+        Environment.SetEnvironmentVariable("UNITY_DATA_PATH", DataPath);
+        Environment.SetEnvironmentVariable("UNITY_WWW_HOST", ClosedHost); // no request leaves this machine
+    }
+    public const string ClosedHost = "http://127.0.0.1:9";
 
     public Game(string scene = "Login", string config = null)
     {

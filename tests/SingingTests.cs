@@ -83,12 +83,12 @@ public class SingingTests
     {
         var server = new SpeechServer(word);
         new Thread(server.Run) { IsBackground = true }.Start();
+        // Level 21 follows level 20 only: icon 20 open, the pass popup's go-on.
+        var game = new Game(config: string.Concat(Enumerable.Range(1, 21).Select(i => "\r\n" + i + "=" + (i < 20 ? 3 : 20 - i))));
         Environment.SetEnvironmentVariable("UNITY_WWW_HOST", "http://127.0.0.1:" + server.Port);
         try
         {
-            // Level 21 follows level 20 only: icon 20 open, the pass popup's go-on.
-            var game = new Game(config: string.Concat(Enumerable.Range(1, 21).Select(i => "\r\n" + i + "=" + (i < 20 ? 3 : 20 - i))))
-                .Do("wait 2", "click UI Root/btn/btnGrid/start", "click UI Root/btn/scorllView/Scroll View/grid/20", "wait 8",
+            game.Do("wait 2", "click UI Root/btn/btnGrid/start", "click UI Root/btn/scorllView/Scroll View/grid/20", "wait 8",
                     "key S", "wait 2", "click UI Root/Mgr/20/NextPoint(Clone)/cancel", "wait 12", "click UI Root/Mgr/21/pic/sound");
             if (UnityEngine.Application.internetReachability == UnityEngine.NetworkReachability.NotReachable)
             {   // no network on this machine: the press shows the notice and sends nothing
@@ -102,7 +102,7 @@ public class SingingTests
             Assert.Contains(game.Lines, l => l.StartsWith("log: {") && l.Contains(sound ? "\"result\":[\"" + word + "\"]" : "\"err_no\":3301"));
             Assert.Equal(passes, game.Wait(2).Find("UI Root/Mgr/21/NextPoint(Clone)") != null);
         }
-        finally { Environment.SetEnvironmentVariable("UNITY_WWW_HOST", null); server.Stop(); }
+        finally { Environment.SetEnvironmentVariable("UNITY_WWW_HOST", Game.ClosedHost); server.Stop(); }
     }
 
     [Theory]

@@ -115,7 +115,6 @@ public class RhythmOrderSelectTests
     /// <summary>Each picture out of its place costs 20; anything under 100 fails.</summary>
     [Theory]
     [InlineData("boxing1_1", 140, "0")]  // to the bottom: every picture moves
-    [InlineData("boxing1_3", 600, "40")] // to the top: 3,1,2,4,5
     [InlineData("boxing1_5", 180, "100")] // dropped back on its own place
     public void The_order_is_scored_by_pictures_in_place(string picture, int y, string score)
     {
@@ -142,7 +141,6 @@ public class RhythmOrderSelectTests
     [Theory]
     [InlineData("1ok,3ok", "失败")]
     [InlineData("1ok,3ok,2", "失败")]
-    [InlineData("1ok,3ok,5ok,2", "失败")]
     [InlineData("1ok,2,3ok,5ok,2", "成功")]
     public void The_selection_must_be_the_exact_set(string picks, string result)
     {

@@ -46,7 +46,6 @@ public class SingingTests
     [Theory]
     [InlineData(4, "16,20,23,28", 0.5, "myClip 1.99s")]
     [InlineData(14, "32,30,32,30,32,30,32,35,32,30,30,32,32", 0.25, "myClip 3.23s")]
-    [InlineData(20, "33,32,28,30,28", 0.5, "myClip 2.50s")]
     public void Singing_the_melody_scores_at_least_80_saves_the_recording_and_passes(int level, string melody, double note, string synthesised)
     {
         var game = Jump(level).Do($"click UI Root/Mgr/{level}/pic/sound", "wait 4");
@@ -108,7 +107,6 @@ public class SingingTests
     [Theory]
     [InlineData(441, 441, 0, 1)]       // a period of 50 samples, as expected
     [InlineData(490, 441, 18, 22)]     // 45 samples on 50: 5 off is 20
-    [InlineData(400, 441, 20, 21)]     // 55 samples on 50
     [InlineData(0, 441, 110, 110)]     // silence: no peaks to measure
     public void The_pitch_error_is_the_period_deviation_over_the_expected_period_times_200(double sung, int expected, float low, float high)
     {

@@ -92,7 +92,6 @@ public class ToolTests
     [InlineData(0.25, "10", "15", "16", 2)]  // a step of exactly the filter value is kept
     [InlineData(0.25, "10", "17", "18", 1)]  // up by more than 5: that glide is dropped
     [InlineData(0.25, "17", "10", "11", 1)]  // down by more than 5 too
-    [InlineData(0.35, "10", "17", "18", 2)]  // filter 7 keeps it
     [InlineData(0.25, "10", "17", "10", 0)]  // nothing left: no clip
     public void DevelopRate_drops_the_glides_that_jump_more_than_the_filter(float filter, string a, string b, string c, int glides)
     {

@@ -31,7 +31,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { Destroy(obj, 0); }
         public static void Destroy(Object obj, float t) { if (!ReferenceEquals(obj, null)) Engine.destroyQueue.Add((obj, Time.time + t)); }
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static Object Instantiate(Object original)
@@ -141,20 +140,17 @@ namespace UnityEngine
         public GameObject gameObject { get { return go; } internal set { go = value; } }
         public Transform transform { get { return go.transform; } }
         public override string name { get { return go.name; } set { go.name = value; } }
-        public string tag;
         public T GetComponent<T>() { return go.GetComponent<T>(); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public void SendMessage(string method, params object[] args) { go.SendMessage(method, args); }
     }
 
     public class Behaviour : Component
     {
         [SerializeField] internal bool _enabled = true;
         public bool enabled { get { return _enabled; } set { _enabled = value; } }
-        public bool isActiveAndEnabled { get { return _enabled && go.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -164,7 +160,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
         public void StopCoroutine(IEnumerator routine) { foreach (var c in Engine.coroutines) if (c.routine == routine) c.done = true; }
-        public void StopAllCoroutines() { foreach (var c in Engine.coroutines) if (c.owner == this) c.done = true; }
         public static void print(object message) { Debug.Log(message); }
     }
 
@@ -192,7 +187,6 @@ namespace UnityEngine
         [SerializeField] public Vector3 localEulerAngles;
 
         public Transform parent { get { return _parent; } set { SetParent(value, true); } }
-        public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
         {
             Vector3 pos = position, scale = lossyScale;
@@ -215,7 +209,6 @@ namespace UnityEngine
             set { localPosition = _parent == null ? value : _parent.InverseTransformPoint(value); }
         }
         public Quaternion rotation { get { return Quaternion.Euler(localEulerAngles); } }
-        public Quaternion localRotation { get { return Quaternion.Euler(localEulerAngles); } set { localEulerAngles = value.eulerAngles; } }
 
         public Vector3 TransformPoint(Vector3 p) { return position + Vector3.Scale(lossyScale, p); }
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -226,7 +219,6 @@ namespace UnityEngine
 
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public Transform root { get { return _parent == null ? this : _parent.root; } }
 
         /// <summary>Path of child names, inactive ones included, as Unity's Transform.Find.</summary>
         public Transform Find(string path)
@@ -239,7 +231,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string path) { return Find(path); }
 
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
     }

@@ -123,7 +123,7 @@ public class UIDragDropItem : MonoBehaviour
 }
 
 public class UITweener : MonoBehaviour { public float duration = 1; }
-public class TweenPosition : UITweener { public Vector3 from, to; }
+public class TweenPosition : UITweener { public Vector3 from; }
 
 /// <summary>While enabled it runs its widget's alpha from `from` to `to` and back.</summary>
 public class TweenAlpha : UITweener

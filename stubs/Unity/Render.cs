@@ -1,6 +1,5 @@
 // Stand-in for Unity's rendering parts (Camera, LineRenderer, SpriteRenderer, Sprite, Material, Shader,
 // Texture, GL), BoxCollider2D and the particle emitter: they keep their values and draw nothing.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -21,7 +20,7 @@ namespace UnityEngine
         }
     }
 
-    public class Texture : Object { public int width = 1, height = 1; }
+    public class Texture : Object { }
     public class Texture2D : Texture { }
     public class Sprite : Object { }
     public class Shader : Object
@@ -59,10 +58,9 @@ namespace UnityEngine
     public static class GL
     {
         public const int LINES = 1;
-        public static readonly List<Vector3> vertices = new List<Vector3>();
         public static void LoadOrtho() { }
-        public static void Begin(int mode) { vertices.Clear(); }
-        public static void Vertex(Vector3 v) { vertices.Add(v); }
+        public static void Begin(int mode) { }
+        public static void Vertex(Vector3 v) { }
         public static void End() { }
     }
 

@@ -15,7 +15,6 @@ namespace UnityEngine
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
         public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
-        public static Vector3 up { get { return new Vector3(0, 1, 0); } }
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
@@ -36,7 +35,6 @@ namespace UnityEngine
     public struct Quaternion
     {
         public Vector3 eulerAngles;
-        public static Quaternion identity { get { return new Quaternion(); } }
         public static Quaternion Euler(Vector3 e) { return new Quaternion { eulerAngles = e }; }
         /// <summary>Turns about z only: the UI never turns in the other axes.</summary>
         public static Vector3 operator *(Quaternion q, Vector3 v)
@@ -77,7 +75,7 @@ namespace UnityEngine
         public static float time;
     }
 
-    public enum KeyCode { None, A, S, Escape, Space, Return, Backspace }
+    public enum KeyCode { None, A, S, Escape }
 
     public static class Input
     {
@@ -96,7 +94,6 @@ namespace UnityEngine
     {
         public static void Log(object message) { Engine.Output("log: " + message); }
         public static void LogError(object message) { Engine.Output("error: " + message); }
-        public static void LogWarning(object message) { Engine.Output("warning: " + message); }
     }
 
     public static class Screen

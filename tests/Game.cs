@@ -26,6 +26,7 @@ public class Game
         Directory.CreateDirectory(DataPath);
         if (config != null) File.WriteAllText(Path.Combine(DataPath, "config.txt"), config);
         Configure._dict = null; // a fresh start, as a new process has
+        SoundBase._soundlist.Clear();
         Engine.Output = Lines.Add;
         Engine.quit = false;
         Player.Load(scene);
@@ -36,4 +37,13 @@ public class Game
     public GameObject Find(string path) { return Player.Find(path); }
     public T Get<T>(string path) { return Find(path).GetComponent<T>(); }
     public bool Printed(string start) { return Lines.Any(l => l.StartsWith(start)); }
+
+    /// <summary>The level jump panel, and the time the level takes to come in.</summary>
+    public Game Jump(int level) { return Wait(2).Do("type UI Root/btn/GuanKaPass/lab " + level, "click UI Root/btn/GuanKaPass/btn").Wait(10); }
+
+    /// <summary>The digits of the level's score box, e.g. "100".</summary>
+    public string Digits(int level)
+    {
+        return string.Concat(Find("UI Root/Mgr/" + level + "/object/Score(Clone)/grid").GetComponentsInChildren<UISprite>().Select(s => s.spriteName));
+    }
 }

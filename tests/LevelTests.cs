@@ -9,14 +9,7 @@ public class LevelTests
     // Level 1 keys run 21..35 from the top (slider 1) down, in 14 steps: 31 and 25 are the answer.
     const double K31 = 0.2857, K25 = 0.7143;
 
-    // As in a fresh start: a level left unfinished by another test leaves its keys in the list (the first tap on
-    // the sound button builds keys only when it is empty), and a missing progress file is rewritten from _dict.
-    static Game Fresh() { var game = new Game(); SoundBase._soundlist.Clear(); Configure._dict = null; return game; }
-    static Game Level1() { return Fresh().Wait(2).Do("click UI Root/btn/btnGrid/start").Wait(8); }
-    static Game Jump(int level)
-    {
-        return Fresh().Wait(2).Do("type UI Root/btn/GuanKaPass/lab " + level, "click UI Root/btn/GuanKaPass/btn").Wait(10);
-    }
+    static Game Level1() { return new Game().Wait(2).Do("click UI Root/btn/btnGrid/start").Wait(8); }
     static void Answer(Game game, int level, params double[] keys)
     {
         for (int i = 0; i < keys.Length; i++) game.Do($"slide UI Root/Mgr/{level}/object/grid/{i} {keys[i]}");
@@ -25,9 +18,7 @@ public class LevelTests
     /// <summary>The score box's digits and its line, e.g. "75 <100...".</summary>
     static string Score(Game game, int level)
     {
-        var box = game.Find($"UI Root/Mgr/{level}/object/Score(Clone)").transform;
-        var digits = string.Concat(box.Find("grid").Cast<Transform>().Select(t => t.GetComponent<UISprite>().spriteName));
-        return digits + " " + box.Find("label").GetComponent<UILabel>().text;
+        return game.Digits(level) + " " + game.Get<UILabel>($"UI Root/Mgr/{level}/object/Score(Clone)/label").text;
     }
     static int Stars(Game game, int level)
     {
@@ -122,7 +113,7 @@ public class LevelTests
     [Fact]
     public void Level_3_plays_piano_samples_with_note_effects()
     {
-        var game = Jump(3).Do("click UI Root/Mgr/3/pic/sound").Wait(1.2f);
+        var game = new Game().Jump(3).Do("click UI Root/Mgr/3/pic/sound").Wait(1.2f);
         Assert.Contains("play UI Root/Mgr/3/pic/sound 16(Clone) 1.00s", game.Lines);
         Assert.Contains("play UI Root/Mgr/3/pic/sound 20(Clone) 1.00s", game.Lines);
         Assert.NotNull(game.Find("UI Root/Mgr/3/pic/sound/yinfu(Clone)"));
@@ -132,7 +123,7 @@ public class LevelTests
     [Fact]
     public void Chord_level_sounds_every_key_and_passes_on_the_chord_in_any_order()
     {
-        var game = Jump(10).Do("click UI Root/Mgr/10/pic/sound");
+        var game = new Game().Jump(10).Do("click UI Root/Mgr/10/pic/sound");
         foreach (var key in new[] { "0 16", "1 20", "2 23" })
             Assert.Contains($"play UI Root/Mgr/10/object/grid/{key}(Clone) 1.00s", game.Lines);
         Answer(game.Wait(3), 10, 0.1818, 0.8182, 0.4545);
@@ -146,7 +137,7 @@ public class LevelTests
     [InlineData(0.9091, 0.9091, 0.9091, "33 <100...")]
     public void Chord_scores_by_distance_and_passes_only_when_exact(double a, double b, double c, string score)
     {
-        var game = Jump(10).Do("click UI Root/Mgr/10/pic/sound").Wait(3);
+        var game = new Game().Jump(10).Do("click UI Root/Mgr/10/pic/sound").Wait(3);
         Answer(game, 10, a, b, c);
         Assert.Equal(score, Score(game, 10));
         Assert.Equal(-1, Stars(game.Wait(2), 10));

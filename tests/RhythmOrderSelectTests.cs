@@ -12,8 +12,7 @@ public class RhythmOrderSelectTests
     /// <summary>Jumps to the level and, when asked, taps its sound button (the track starts in that frame).</summary>
     static Game Level(int n, bool listen = true)
     {
-        var game = new Game().Wait(2).Do("type UI Root/btn/GuanKaPass/lab " + n, "click UI Root/btn/GuanKaPass/btn");
-        game.Wait(10);
+        var game = new Game().Jump(n);
         return listen ? game.Do("click UI Root/Mgr/" + n + "/pic/sound") : game;
     }
 
@@ -36,12 +35,6 @@ public class RhythmOrderSelectTests
         }
     }
 
-    /// <summary>The score box's digits, e.g. "60".</summary>
-    static string Score(Game game, int n)
-    {
-        return string.Concat(game.Find("UI Root/Mgr/" + n + "/object/Score(Clone)/grid").GetComponentsInChildren<UISprite>().Select(s => s.spriteName));
-    }
-
     [Fact]
     public void Level_5_taps_on_the_beats_fill_the_bar_and_pass()
     {
@@ -50,7 +43,7 @@ public class RhythmOrderSelectTests
         Assert.Equal(1f, game.Get<UISlider>("UI Root/Mgr/5/object/Slider").value);
         Assert.Equal(Color.green, game.Get<UISprite>("UI Root/Mgr/5/object/Slider").color);
         Assert.Equal(">=70！", game.Get<UILabel>("UI Root/Mgr/5/object/Score(Clone)/label").text);
-        Assert.Equal("100", Score(game, 5));
+        Assert.Equal("100", game.Digits(5));
         game.Wait(2.5f);
         Assert.NotNull(game.Find("UI Root/Mgr/5/NextPoint(Clone)"));
     }
@@ -103,11 +96,11 @@ public class RhythmOrderSelectTests
     {
         var game = Level(6).Wait(6);
         game.Do("drag " + Grid6 + "boxing1_1 640 410", "click " + UFO);
-        Assert.Equal("60", Score(game, 6));
+        Assert.Equal("60", game.Digits(6));
         game.Wait(2).Do("drag " + Grid6 + "boxing1_1 640 600", "click " + UFO);
         Assert.Equal(new[] { "boxing1_1", "boxing1_2", "boxing1_3", "boxing1_4", "boxing1_5" },
             game.Find(Grid6.TrimEnd('/')).transform.Cast<Transform>().OrderByDescending(t => t.localPosition.y).Select(t => t.name));
-        Assert.Equal("100", Score(game, 6));
+        Assert.Equal("100", game.Digits(6));
         game.Wait(2.5f);
         Assert.NotNull(game.Find("UI Root/Mgr/6/NextPoint(Clone)"));
     }
@@ -119,7 +112,7 @@ public class RhythmOrderSelectTests
     public void The_order_is_scored_by_pictures_in_place(string picture, int y, string score)
     {
         var game = Level(6).Wait(6).Do("drag " + Grid6 + picture + " 640 " + y, "click " + UFO);
-        Assert.Equal(score, Score(game, 6));
+        Assert.Equal(score, game.Digits(6));
         game.Wait(2.5f);
         Assert.Equal(score == "100", game.Find("UI Root/Mgr/6/NextPoint(Clone)") != null);
     }

@@ -29,11 +29,6 @@ public class SingingTests
         return path;
     }
 
-    static Game Jump(int level)
-    {
-        return new Game().Do("wait 2", "type UI Root/btn/GuanKaPass/lab " + level, "click UI Root/btn/GuanKaPass/btn", "wait 8");
-    }
-
     static Game Sing(Game game, string mic, float hold)
     {
         Environment.SetEnvironmentVariable("UNITY_MICROPHONE", mic);
@@ -48,7 +43,7 @@ public class SingingTests
     [InlineData(14, "32,30,32,30,32,30,32,35,32,30,30,32,32", 0.25, "myClip 3.23s")]
     public void Singing_the_melody_scores_at_least_80_saves_the_recording_and_passes(int level, string melody, double note, string synthesised)
     {
-        var game = Jump(level).Do($"click UI Root/Mgr/{level}/pic/sound", "wait 4");
+        var game = new Game().Jump(level).Do($"click UI Root/Mgr/{level}/pic/sound", "wait 4");
         Assert.Contains($"play UI Root/Mgr/{level}/pic/sound {melody.Split(',')[0]}(Clone) 1.00s", game.Lines);
         game.Do($"click UI Root/Mgr/{level}/pic/sound", "wait 4");
         Assert.Equal($"play UI Root/Mgr/{level}/pic/sound {synthesised}", game.Lines.Last());
@@ -63,7 +58,7 @@ public class SingingTests
     [Fact]
     public void A_hold_under_a_second_is_refused_and_a_wrong_song_scores_low_without_the_popup()
     {
-        var game = Jump(4).Do("click UI Root/Mgr/4/pic/sound", "wait 3");
+        var game = new Game().Jump(4).Do("click UI Root/Mgr/4/pic/sound", "wait 3");
         string wrong = Wav((300, .5), (440, .5), (350, .5), (600, .5));
         Sing(game, wrong, 0.5f);
         Assert.Equal("时间太短,不足1秒", game.Get<UILabel>("UI Root/btn/UFO/lab").text);

@@ -13,20 +13,13 @@ public class TuningTests
 
     static Game JumpTo2()
     {
-        var game = new Game();
-        return game.Do("wait 2", "type UI Root/btn/GuanKaPass/lab 2", "click UI Root/btn/GuanKaPass/btn").Wait(8)
-            .Do("click UI Root/Mgr/2/pic/sound").Wait(3);
+        return new Game().Jump(2).Do("click UI Root/Mgr/2/pic/sound").Wait(3);
     }
 
     static Game Drag(Game game, Func<int, int> tone)
     {
         for (int i = 0; i < Level2.Length; i++) game.Do("drag UI Root/Mgr/2/object/grid/" + i + "/bar 640 " + Y(tone(i)));
         return game;
-    }
-
-    static string Score(Game game)
-    {
-        return string.Concat(game.Find("UI Root/Mgr/2/object/Score(Clone)/grid").GetComponentsInChildren<UISprite>().Select(s => s.spriteName));
     }
 
     [Fact]
@@ -36,7 +29,7 @@ public class TuningTests
         Assert.Contains("play UI Root/Mgr/2/pic/sound myClip 2.07s", game.Lines);
         Drag(game, i => Level2[i]).Do("click UI Root/btn/UFO").Wait(1);
         Assert.Contains("play UI Root/btn/UFO myClip 2.07s", game.Lines);
-        Assert.Equal("100", Score(game));
+        Assert.Equal("100", game.Digits(2));
         Assert.Equal(">=90！", game.Get<UILabel>("UI Root/Mgr/2/object/Score(Clone)/label").text);
         game.Wait(3);
         Assert.NotNull(game.Find("UI Root/Mgr/2/NextPoint(Clone)"));
@@ -55,7 +48,7 @@ public class TuningTests
         var game = JumpTo2().Wait(waitFirst);
         if (off > 0) Drag(game, i => i < count ? Level2[i] + (Level2[i] > 45 ? -off : off) : Level2[i]);
         game.Do("click UI Root/btn/UFO").Wait(1);
-        Assert.Equal(score, Score(game));
+        Assert.Equal(score, game.Digits(2));
         game.Wait(3);
         Assert.Equal(pass, game.Find("UI Root/Mgr/2/NextPoint(Clone)") != null);
     }

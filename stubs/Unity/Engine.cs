@@ -199,7 +199,7 @@ namespace UnityEngine
         void lossyScaleSet(Vector3 s)
         {
             Vector3 ps = _parent == null ? Vector3.one : _parent.lossyScale;
-            localScale = new Vector3(ps.x == 0 ? 0 : s.x / ps.x, ps.y == 0 ? 0 : s.y / ps.y, ps.z == 0 ? 0 : s.z / ps.z);
+            localScale = Divide(s, ps);
         }
 
         public Vector3 lossyScale { get { return _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale); } }
@@ -213,8 +213,12 @@ namespace UnityEngine
         public Vector3 TransformPoint(Vector3 p) { return position + Vector3.Scale(lossyScale, p); }
         public Vector3 InverseTransformPoint(Vector3 p)
         {
-            Vector3 d = p - position, s = lossyScale;
-            return new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
+            return Divide(p - position, lossyScale);
+        }
+        /// <summary>a / s by axis, 0 where the scale is 0.</summary>
+        static Vector3 Divide(Vector3 a, Vector3 s)
+        {
+            return new Vector3(s.x == 0 ? 0 : a.x / s.x, s.y == 0 ? 0 : a.y / s.y, s.z == 0 ? 0 : a.z / s.z);
         }
 
         public int childCount { get { return children.Count; } }
@@ -333,7 +337,6 @@ namespace UnityEngine
             {
                 case WaitForSeconds _: return Time.time >= c.resumeAt - 1e-4f;
                 case Coroutine inner: return inner.done;
-                case WWW www: return www.isDone;
                 default: return true;
             }
         }

@@ -53,7 +53,7 @@ public static partial class Player
                 case "drag":
                     {
                         var (path, args) = Split(rest, 2);
-                        var g = Target(path, true);
+                        var g = Target(path);
                         if (g == null) return;
                         Input.mousePosition = new Vector3(Number(args[0]), Number(args[1]), 0);
                         g.SendMessage("OnDragOver");
@@ -63,7 +63,7 @@ public static partial class Player
                 case "slide":
                     {
                         var (path, args) = Split(rest, 1);
-                        var g = Target(path, true);
+                        var g = Target(path);
                         if (g == null) return;
                         g.SendMessage("OnPress", true);
                         var bar = g.GetComponents<UIProgressBar>().FirstOrDefault(b => b.enabled);
@@ -122,18 +122,18 @@ public static partial class Player
     }
 
     /// <summary>An object that takes the pointer: active, and with no switched-off BoxCollider2D.</summary>
-    static GameObject Target(string path, bool tap)
+    static GameObject Target(string path)
     {
         var g = Find(path);
         if (g == null) { Engine.Output("no object " + path); return null; }
         var box = g.GetComponent<BoxCollider2D>();
-        if (!g.activeInHierarchy || tap && box != null && !box.enabled) { Engine.Output(path + " takes no tap"); return null; }
+        if (!g.activeInHierarchy || box != null && !box.enabled) { Engine.Output(path + " takes no tap"); return null; }
         return g;
     }
 
     static void Tap(string verb, string path)
     {
-        var g = Target(path, true);
+        var g = Target(path);
         if (g == null) return;
         Input.mousePosition = Camera().WorldToScreenPoint(g.transform.position);
         if (verb != "release") { Input.PressMouse(true); g.SendMessage("OnPress", true); }

@@ -12,7 +12,6 @@ namespace UnityEngine
         public string text = "";
         public string error;
         public byte[] bytes = new byte[0];
-        public bool isDone = true;
 
         public WWW(string url) : this(url, null, null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)

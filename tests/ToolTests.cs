@@ -12,10 +12,13 @@ public class ToolTests
     {
         var game = new Game("DevelopRate").Do("slide UI Root/单音数量 0.2");
         Assert.Equal(new float[] { -750, -400, -50, 300, 650 }, SoundBase._soundlist.Select(s => s.transform.localPosition.x));
-        Assert.Equal(26, game.Get<UISlider>("UI Root/UISlider/4").numberOfSteps);
+        Assert.Equal(14, game.Get<UISlider>("UI Root/UISlider/4").numberOfSteps);
+        Assert.Equal("12", game.Get<UILabel>("UI Root/UISlider/2/Label").text);
+        game.Do("click UI Root/play");
+        Assert.Equal(4, (int)Math.Round(game.Get<AudioSource>("UI Root/Mgr").clip.length / 0.3));
         game.Do("drag UI Root/UISlider/0 100 460", "drag UI Root/UISlider/4 100 460", "click UI Root/音量", "drag UI Root/UISlider/2 100 260");
-        Assert.Equal("6", game.Get<UILabel>("UI Root/UISlider/2/Label").text);
-        Assert.Equal("0.24", game.Get<UILabel>("UI Root/UISlider/2/Label2").text);
+        Assert.Equal("15", game.Get<UILabel>("UI Root/UISlider/2/Label").text);
+        Assert.Equal("0.23", game.Get<UILabel>("UI Root/UISlider/2/Label2").text);
         Assert.Equal(Color.blue, game.Get<UISprite>("UI Root/UISlider/2/Thumb2").color);
         game.Do("click UI Root/频率", "click UI Root/play");
         Assert.Equal(4, (int)Math.Round(game.Get<AudioSource>("UI Root/Mgr").clip.length / 0.3));
@@ -36,10 +39,10 @@ public class ToolTests
     public void PainoLop_plays_tones_and_piano_samples_and_sums_up()
     {
         var game = new Game("PainoLop").Do("slide UI Root/单音数量 0.1", "click UI Root/create",
-            "type UI Root/painoRate/0/Label 13", "type UI Root/painoRate/1/Label 20", "type UI Root/painoRate/2/Label 25",
+            "type UI Root/painoRate/1/Label 20", "type UI Root/painoRate/2/Label 25",
             "click UI Root/钢琴播放", "click UI Root/play").Wait(1);
-        Assert.Equal("频率范围：13-25,单音时长：0.5,单音数量：3\n单音频率：13,20,25,", game.Get<UILabel>("UI Root/saveTxt").text);
-        Assert.Equal(new[] { "myClip 1.49s", "13(Clone) 1.00s", "20(Clone) 1.00s", "25(Clone) 1.00s" },
+        Assert.Equal("频率范围：13-25,单音时长：0.5,单音数量：3\n单音频率：12,20,25,", game.Get<UILabel>("UI Root/saveTxt").text);
+        Assert.Equal(new[] { "myClip 1.49s", "12(Clone) 1.00s", "20(Clone) 1.00s", "25(Clone) 1.00s" },
             game.Lines.Where(l => l.StartsWith("play")).Select(l => l.Substring("play UI Root/Mgr ".Length)));
     }
 

@@ -60,11 +60,16 @@ public class UIProgressBar : MonoBehaviour
             mValue = v;
             var w = GetComponent<UIWidget>();
             if (thumb != null && w != null) thumb.localPosition = new Vector3((v - 0.5f) * w.width, thumb.localPosition.y, 0);
-            var before = current;
-            current = this;
-            EventDelegate.Execute(onChange);
-            current = before;
+            Start();
         }
+    }
+    /// <summary>Runs onChange with this bar as current, as at start, so the labels show the value.</summary>
+    protected void Start()
+    {
+        var before = current;
+        current = this;
+        EventDelegate.Execute(onChange);
+        current = before;
     }
 }
 public class UISlider : UIProgressBar { }

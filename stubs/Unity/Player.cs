@@ -157,13 +157,17 @@ public static partial class Player
     static string State(Component c)
     {
         string off = c is Behaviour b && !b.enabled ? " off" : "";
+        float alpha = c is UIWidget w ? w.alpha : c is UIPanel panel ? panel.alpha : 1;
+        if (alpha < 1) off = " alpha " + Number(alpha) + off;
+        string rgb = c is UIWidget colored ? string.Join(", ", new[] { colored.color.r, colored.color.g, colored.color.b }.Select(v => Number(Mathf.Clamp01(v)))) : "1, 1, 1";
+        if (rgb != "1, 1, 1") off = " color (" + rgb + ")" + off; // as drawn: NGUI clamps each channel to 0..1
         switch (c)
         {
             case Transform _: case UIEventListener _: return null;
             case UILabel l: return "label \"" + l.text + "\"" + off;
             case UISprite s: return "sprite \"" + s.spriteName + "\"" + off;
             case UITexture t: return "texture" + (t.mainTexture == null ? "" : " \"" + t.mainTexture.name + "\"") + off;
-            case UIProgressBar bar: return "slider " + bar.value.ToString("0.###", CultureInfo.InvariantCulture) + off;
+            case UIProgressBar bar: return "slider " + Number(bar.value) + off;
             case UIToggle toggle: return "toggle " + (toggle.value ? "on" : "off");
             case AudioSource a: return "audio" + (a.clip == null ? "" : " " + a.clip.name) + (a.isPlaying ? " playing" : "");
             case LineRenderer l: return "line" + string.Concat(Enumerable.Range(0, l.positionCount).Select(i => " " + l.GetPosition(i)));
@@ -171,6 +175,7 @@ public static partial class Player
             default: return c.GetType().Name + off;
         }
     }
+    static string Number(float f) { return f.ToString("0.###", CultureInfo.InvariantCulture); }
 
     // ---- scene builders ----
 

@@ -36,7 +36,6 @@ public static partial class Player
         my._起始值 = to; my._终值 = from;
         s.onChange.Add(new EventDelegate(my, "do_改变"));
         s.numberOfSteps = (int)Mathf.Abs(to - from) + 1;
-        s.value = 1 - s.value; // a change runs onChange, so the label shows the value
         s.value = (shown - from) / (to - from);
         return my.gameObject;
     }
@@ -85,7 +84,7 @@ public static partial class Player
         step._步长_Lable = d._频率步长 = Label("Label", step.gameObject, "1");
         step._步长_btnAdd = Button("add", step.gameObject);
         step._步长_btnDec = Button("dec", step.gameObject);
-        d._频率范围 = Range(root, 1, 49, 25, 1);
+        d._频率范围 = Range(root, 1, 49, 25, 13);
         d._频率 = Button("频率", root, 1, true);
         d._音量 = Button("音量", root, 1);
         d._UISlider = Make("UISlider", root);

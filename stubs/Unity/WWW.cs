@@ -1,5 +1,6 @@
 // Stand-in for Unity's WWW: a real HTTP request, made when the object is created. The setting
-// UNITY_WWW_HOST (http://127.0.0.1:PORT) replaces the scheme and host of every address.
+// UNITY_WWW_HOST (default http://127.0.0.1:8090, the speech stand-in's port) replaces the scheme and host
+// of every address, so no request leaves this machine.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -17,7 +18,7 @@ namespace UnityEngine
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             string host = Environment.GetEnvironmentVariable("UNITY_WWW_HOST");
-            if (!string.IsNullOrEmpty(host)) url = host.TrimEnd('/') + new Uri(url).PathAndQuery;
+            url = (string.IsNullOrEmpty(host) ? "http://127.0.0.1:8090" : host).TrimEnd('/') + new Uri(url).PathAndQuery;
             try
             {
                 var request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);

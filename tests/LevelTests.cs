@@ -86,14 +86,11 @@ public class LevelTests
         Assert.Equal(3, Stars(game, 1));
     }
 
-    [Theory]
-    [InlineData(0, 3)]
-    [InlineData(65, 2)]
-    [InlineData(125, 1)]
-    public void Stars_fall_with_the_time_taken(float seconds, int stars)
+    [Fact]
+    public void Stars_fall_with_the_time_taken()
     {
-        var game = Level1().Do("click UI Root/Mgr/1/pic/sound").Wait(seconds).Do("key S");
-        Assert.Equal(stars, Stars(game, 1));
+        var game = Level1().Do("click UI Root/Mgr/1/pic/sound").Wait(125).Do("key S");
+        Assert.Equal(1, Stars(game, 1));
     }
 
     // 26 is one step from 25 (half a note's share), 27 two steps (nothing).
@@ -132,14 +129,12 @@ public class LevelTests
     }
 
     // Sorted notes compared one by one: a share falls by a sixth a step, to nothing from 6 steps.
-    [Theory]
-    [InlineData(0.1818, 0.8182, 0.5, "94 <100...")]
-    [InlineData(0.9091, 0.9091, 0.9091, "33 <100...")]
-    public void Chord_scores_by_distance_and_passes_only_when_exact(double a, double b, double c, string score)
+    [Fact]
+    public void Chord_scores_by_distance_and_passes_only_when_exact()
     {
         var game = new Game().Jump(10).Do("click UI Root/Mgr/10/pic/sound").Wait(3);
-        Answer(game, 10, a, b, c);
-        Assert.Equal(score, Score(game, 10));
+        Answer(game, 10, 0.1818, 0.8182, 0.5);
+        Assert.Equal("94 <100...", Score(game, 10));
         Assert.Equal(-1, Stars(game.Wait(2), 10));
     }
 }

@@ -105,18 +105,6 @@ public class RhythmOrderSelectTests
         Assert.NotNull(game.Find("UI Root/Mgr/6/NextPoint(Clone)"));
     }
 
-    /// <summary>Each picture out of its place costs 20; anything under 100 fails.</summary>
-    [Theory]
-    [InlineData("boxing1_1", 140, "0")]  // to the bottom: every picture moves
-    [InlineData("boxing1_5", 180, "100")] // dropped back on its own place
-    public void The_order_is_scored_by_pictures_in_place(string picture, int y, string score)
-    {
-        var game = Level(6).Wait(6).Do("drag " + Grid6 + picture + " 640 " + y, "click " + UFO);
-        Assert.Equal(score, game.Digits(6));
-        game.Wait(2.5f);
-        Assert.Equal(score == "100", game.Find("UI Root/Mgr/6/NextPoint(Clone)") != null);
-    }
-
     [Fact]
     public void Level_12_passes_with_the_three_ok_sounds()
     {

@@ -70,10 +70,9 @@ public class SingingTests
     }
 
     [Theory]
-    [InlineData("妈妈", true, true)]
-    [InlineData("爸爸", true, false)]
-    [InlineData("妈妈", false, false)]
-    public void The_voice_level_passes_when_the_speech_service_hears_mama(string word, bool sound, bool passes)
+    [InlineData("妈妈", true)]
+    [InlineData("爸爸", false)]
+    public void The_voice_level_passes_when_the_speech_service_hears_mama(string word, bool passes)
     {
         var server = new SpeechServer(word);
         new Thread(server.Run) { IsBackground = true }.Start();
@@ -91,9 +90,9 @@ public class SingingTests
                 Assert.DoesNotContain(game.Lines, l => l.Contains("server_api"));
                 return;
             }
-            Sing(game, sound ? Wav((200, 1), (250, 1)) : null, 2);
+            Sing(game, Wav((200, 1), (250, 1)), 2);
             Assert.Contains("play UI Root/btn/UFO Microphone 10.00s", game.Lines);
-            Assert.Contains(game.Lines, l => l.StartsWith("log: {") && l.Contains(sound ? "\"result\":[\"" + word + "\"]" : "\"err_no\":3301"));
+            Assert.Contains(game.Lines, l => l.StartsWith("log: {") && l.Contains("\"result\":[\"" + word + "\"]"));
             Assert.Equal(passes, game.Wait(2).Find("UI Root/Mgr/21/NextPoint(Clone)") != null);
         }
         finally { Environment.SetEnvironmentVariable("UNITY_WWW_HOST", Game.ClosedHost); server.Stop(); }

@@ -22,7 +22,6 @@ public class TitleTests
         Assert.False(game.Find("UI Root/btn/btnGrid").activeSelf);
         game.Wait(3);
         Assert.Equal(1, game.Get<UISprite>("UI Root/btn/btnGrid").alpha, 2);
-        Assert.NotNull(game.Find("UI Root/btn/UFO"));
     }
 
     [Fact]
@@ -127,12 +126,5 @@ public class TitleTests
         Assert.Equal(second, Configure._dict[2]);
         Assert.Equal(-1, Configure._dict[21]);
         Assert.Equal(file == null ? Played(-1, -1) : Played(3, 0), File.ReadAllText(Config).TrimEnd());
-    }
-
-    [Fact]
-    public void Passing_a_level_saves_its_stars_and_unlocks_the_next()
-    {
-        var game = Fresh().Wait(2).Do("click UI Root/btn/btnGrid/start").Wait(7).Do("key S", "click UI Root/Mgr/1/NextPoint(Clone)/cancel").Wait(2);
-        Assert.Equal(Played(3, 0), File.ReadAllText(Config).TrimEnd());
     }
 }

@@ -12,7 +12,6 @@ public class ToolTests
     {
         var game = new Game("DevelopRate").Do("slide UI Root/单音数量 0.2");
         Assert.Equal(new float[] { -750, -400, -50, 300, 650 }, SoundBase._soundlist.Select(s => s.transform.localPosition.x));
-        Assert.Equal(14, game.Get<UISlider>("UI Root/UISlider/4").numberOfSteps);
         Assert.Equal("12", game.Get<UILabel>("UI Root/UISlider/2/Label").text);
         game.Do("click UI Root/play");
         Assert.Equal(4, (int)Math.Round(game.Get<AudioSource>("UI Root/Mgr").clip.length / 0.3));

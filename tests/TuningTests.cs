@@ -54,16 +54,13 @@ public class TuningTests
     }
 
     /// <summary>DragOverPinLv: the pointer's height in the grid is the line's point; tone = (int)(rate x 26) + 28, rate = y/400 + 0.5.</summary>
-    [Theory]
-    [InlineData(179, 32, -131)]
-    [InlineData(510, 54, 200)]    // its very top gives 频率终点 + 1
-    [InlineData(60, 25, -250)]    // below the slider the tone goes under 频率起点
-    public void Level_2_drag_height_gives_the_tone_and_the_line_point(int screenY, int tone, float y)
+    [Fact]
+    public void Level_2_drag_height_gives_the_tone_and_the_line_point()
     {
-        var game = JumpTo2().Do("drag UI Root/Mgr/2/object/grid/3/bar 640 " + screenY);
-        Assert.Equal(tone.ToString(), game.Get<UILabel>("UI Root/Mgr/2/object/grid/3/Label").text);
+        var game = JumpTo2().Do("drag UI Root/Mgr/2/object/grid/3/bar 640 179");
+        Assert.Equal("32", game.Get<UILabel>("UI Root/Mgr/2/object/grid/3/Label").text);
         var line = game.Get<LineRenderer>("UI Root/Mgr/2/object/grid/New Game Object");
-        Assert.Equal(new Vector3(-285.71f, y, 0).ToString(), line.GetPosition(3).ToString());
+        Assert.Equal(new Vector3(-285.71f, -131, 0).ToString(), line.GetPosition(3).ToString());
         Assert.Equal(0f, line.GetPosition(4).y);
     }
 

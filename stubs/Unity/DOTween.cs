@@ -21,7 +21,7 @@ namespace DG.Tweening
         internal Action<float> apply;
         public Ease ease;
 
-        public void Kill(bool complete = false) { if (complete) Run(duration); killed = true; }
+        public void Kill(bool complete = false) { killed = true; }
 
         /// <summary>Runs to t seconds after its own start; true once done.</summary>
         internal virtual bool Run(float t)

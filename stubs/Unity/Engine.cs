@@ -32,7 +32,6 @@ namespace UnityEngine
         public static void Destroy(Object obj) { Destroy(obj, 0); }
         public static void Destroy(Object obj, float t) { if (!ReferenceEquals(obj, null)) Engine.destroyQueue.Add((obj, Time.time + t)); }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static Object Instantiate(Object original)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
@@ -144,7 +143,6 @@ namespace UnityEngine
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
     }
 
     public class Behaviour : Component
@@ -288,7 +286,7 @@ namespace UnityEngine
         }
         internal static void Awaken(Component c)
         {
-            if (c is MonoBehaviour m && !m.awoken) { m.awoken = true; Call(m, "Awake"); Call(m, "OnEnable"); }
+            if (c is MonoBehaviour m && !m.awoken) { m.awoken = true; Call(m, "Awake"); }
         }
 
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();

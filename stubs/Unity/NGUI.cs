@@ -48,7 +48,7 @@ public class UIProgressBar : MonoBehaviour
     public List<EventDelegate> onChange = new List<EventDelegate>();
     public Transform thumb;
 
-    public int numberOfSteps { get { return mSteps; } set { mSteps = value; this.value = mValue; } }
+    public int numberOfSteps { set { mSteps = value; this.value = mValue; } }
     public float value
     {
         get { return mValue; }
@@ -95,8 +95,6 @@ public class UIGrid : MonoBehaviour
     public void Reposition()
     {
         var list = transform.children.Where(t => t.gameObject.activeSelf && !t.gameObject.destroyed).ToList();
-        if (sorting == Sorting.Alphabetic) list = list.OrderBy(t => t.name).ToList();
-        if (sorting == Sorting.Horizontal) list = list.OrderBy(t => t.localPosition.x).ToList();
         if (sorting == Sorting.Vertical) list = list.OrderByDescending(t => t.localPosition.y).ToList();
         for (int i = 0; i < list.Count; i++)
             list[i].localPosition = arrangement == Arrangement.Horizontal ? new Vector3(i * cellWidth, 0, 0) : new Vector3(0, -i * cellHeight, 0);

@@ -1,4 +1,4 @@
-// The player: the host's part that Unity's player plays. It builds each scene's objects in code (engine
+// Stand-in for the Unity player: it builds each scene's objects in code (engine
 // scenes are not written as files), starts them, and reads one command a line from standard input:
 // click/press/release PATH, drag PATH X Y, slide PATH VALUE, type PATH TEXT, key NAME, wait SECONDS,
 // show [PATH], quit. It prints what the game does: logs, sounds started, scene loads.

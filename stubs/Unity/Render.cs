@@ -6,15 +6,14 @@ namespace UnityEngine
     /// <summary>An orthographic camera one world unit high from its centre to the top of the screen.</summary>
     public class Camera : Behaviour
     {
-        public float orthographicSize = 1;
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {
-            float unit = Screen.height / 2f / orthographicSize;
+            float unit = Screen.height / 2f;
             return transform.position + new Vector3((p.x - Screen.width / 2f) / unit, (p.y - Screen.height / 2f) / unit, 0);
         }
         public Vector3 WorldToScreenPoint(Vector3 p)
         {
-            float unit = Screen.height / 2f / orthographicSize;
+            float unit = Screen.height / 2f;
             Vector3 d = p - transform.position;
             return new Vector3(d.x * unit + Screen.width / 2f, d.y * unit + Screen.height / 2f, 0);
         }
@@ -43,7 +42,7 @@ namespace UnityEngine
     {
         Vector3[] points = new Vector3[0];
         public Material material;
-        public Material sharedMaterial { get { return material; } set { material = value; } }
+        public Material sharedMaterial { get { return material; } }
         public bool useWorldSpace = true;
         public Color startColor, endColor;
         public float startWidth, endWidth;

@@ -31,7 +31,7 @@ namespace SWS
             float length = 0;
             for (int i = 1; i < points.Length; i++) length += Vector3.Distance(points[i - 1], points[i]);
             t += Time.deltaTime;
-            float duration = timeValue == TimeValue.time ? speed : length / speed;
+            float duration = speed;
             float along = (duration <= 0 ? 1 : Mathf.Clamp01(t / duration)) * length;
             Vector3 at = points[points.Length - 1];
             for (int i = 1; i < points.Length; i++)

@@ -12,7 +12,6 @@ namespace UnityEngine
         static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
         public string text = "";
         public string error;
-        public byte[] bytes = new byte[0];
 
         public WWW(string url) : this(url, null, null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
@@ -29,8 +28,7 @@ namespace UnityEngine
                         if (!request.Content.Headers.TryAddWithoutValidation(h.Key, h.Value)) request.Headers.TryAddWithoutValidation(h.Key, h.Value);
                 }
                 var response = http.Send(request);
-                bytes = response.Content.ReadAsByteArrayAsync().Result;
-                text = System.Text.Encoding.UTF8.GetString(bytes);
+                text = response.Content.ReadAsStringAsync().Result;
                 if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
             }
             catch (Exception e) { error = e.GetBaseException().Message; }

@@ -19,7 +19,7 @@ public class GameData : MonoBehaviour {
 		}
 		set
 		{
-			_dict[1] = 1;
+			dict[1] = 1;
 		}
 	}
 }

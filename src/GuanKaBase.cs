@@ -919,7 +919,7 @@ public class GuanKaBase : MonoBehaviour {
         // Destroy is deferred to the end of the frame. The short wait lets the children removed by
         // do_销毁子物体 disappear before childCount is checked, so the scene is rebuilt.
         yield return new WaitForSeconds(0.1f);
-        if (_grid_频率.transform.childCount < 1) {
+        if (_grid_频率 == null || _grid_频率.transform.childCount < 1) {
             do_初始化场景();
         }
     }
@@ -963,6 +963,7 @@ public class GuanKaBase : MonoBehaviour {
         // The button's parent is the popup panel, which is faded out here and destroyed at the
         // end.
         UIPanel panel = btn.transform.parent.GetComponent<UIPanel>();
+        foreach (var l in panel.GetComponentsInChildren<UIEventListener>()) l.onClick = null;
         DOTween.To(
             getter: () => { return panel.alpha; },
             setter: x => panel.alpha = x,

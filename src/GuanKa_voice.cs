@@ -121,7 +121,7 @@ public class GuanKa_voice : GuanKaBase
     /// <returns></returns>
     public IEnumerator GetAccessToken()
     {
-        string uri = "https://openapi.baidu.com/oauth/2.0/token?grant_type=client_credentials&client_id=YOUR_API_KEY&client_secret=YOUR_SECRET_KEY";
+        string uri = "https://openapi.baidu.com/oauth/2.0/token?grant_type=client_credentials&client_id=" + APIKey + "&client_secret=" + SecretKey;
         WWW www = new WWW(uri);
 
         yield return www;
@@ -173,6 +173,9 @@ public class GuanKa_voice : GuanKaBase
         else
         {
             Debug.LogError(www.error);
+            _lab.text = string.Empty;
+            isPass = false;
+            do_玩家调试声音结束事件();
         }
 
     }

@@ -75,10 +75,10 @@ public class GuanKa_polyphonic : GuanKaBase
             {
                 jishushu = jieshu;
             }
-            f_score += (1 - jishushu / jieshu) * score;
+            f_score += 1 - jishushu / jieshu;
         }
        
-        return f_score;
+        return f_score * score;
     }
 
     public override bool do_当前关卡是否通过(float score)

@@ -77,11 +77,9 @@ public class GuanKa_rhythm : GuanKaBase
             _btn_飞船.GetComponentInChildren<SpriteRenderer>().sprite = s1;
             _point.enabled = true;
         }
-        // The cue is cleared 0.1 to 0.2 s after the beat, then the next beat is cued; a frame
-        // longer than that window can skip a cue.
+        // The cue is cleared from 0.1 s after the beat, then the next beat is cued.
         if (i_当前节奏点 < f_标准音.Length &&
-            _sourceObj.time - f_标准音[i_当前节奏点] >= 0.1
-            && _sourceObj.time - f_标准音[i_当前节奏点] < 0.2)
+            _sourceObj.time - f_标准音[i_当前节奏点] >= 0.1)
         {
             _btn_飞船.GetComponentInChildren<SpriteRenderer>().sprite = ss;
             _point.enabled = false;

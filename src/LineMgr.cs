@@ -68,6 +68,7 @@ public class LineMgr : MonoBehaviour
 	private void onclick_创建(GameObject btn)
 	{
 		common.do_销毁子物体 (_UISlider);
+		pT = null;
 
 		int _roomNumber = common.get_int (slider.GetComponentInChildren<UILabel> ().text);
 		

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 
 public class MakeSound2 : MonoBehaviour {
 	private static int myFrequency = 22050;
+	static System.Random r = new System.Random();
 	public AudioSource source;
 
 	void Start ()
@@ -49,7 +50,6 @@ public class MakeSound2 : MonoBehaviour {
 		int _new = myFrequency / i_频率;
 		float _new1 = ((float)_new / (float)myFrequency);
 		float[] _new频率 = new float[_new];
-		System.Random r = new System.Random();
 		
 		double _rnd = 1f;
 		for (int i=0; i<_new; i++) {

@@ -202,7 +202,7 @@ public class common : MonoBehaviour
         source.Play();
     }
 
-    private static Timer _timer;
+    private static Timer _timer = new Timer(float.MaxValue);
 
     private void Update()
     {

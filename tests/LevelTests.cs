@@ -84,6 +84,9 @@ public class LevelTests
         Assert.Equal(1f, game.Get<UISlider>("UI Root/Mgr/1/object/grid/0").value);
         game.Wait(1).Do("key S");
         Assert.Equal(3, Stars(game, 1));
+        // A level with no keys (singing) starts again too.
+        var mic = new Game().Jump(4).Do("click UI Root/Mgr/4/pic/sound", "wait 3", "key S", "wait 1", "click UI Root/Mgr/4/NextPoint(Clone)/confirm", "wait 2");
+        Assert.DoesNotContain(mic.Lines, l => l.Contains("Exception"));
     }
 
     [Fact]

@@ -32,6 +32,9 @@ public class ToolTests
         Assert.Contains("log: 频率：600, 550, 500, 450, 400, ", game.Lines);
         Assert.Contains("log: 音量：1,0.8125,0.625,0.4375,0.25,", game.Lines);
         Assert.Contains("play UI Root/Mgr myClip 1.19s", game.Lines);
+        // Rebuilt with fewer columns, a drag starts afresh.
+        game.Do("drag UI Root/UISlider/4 0 460", "slide UI Root/数量 0.1", "click UI Root/create", "drag UI Root/UISlider/1 0 460");
+        Assert.DoesNotContain(game.Lines, l => l.Contains("Exception"));
     }
 
     [Fact]

@@ -36,16 +36,16 @@ public class DevelopRate : MonoBehaviour
 
 
 		int[] rate = new int[SoundBase._soundlist.Count];
-		float[] ton = new float[SoundBase._soundlist.Count];
+		float[] vol = new float[SoundBase._soundlist.Count];
 		string rate_ = string.Empty;
-		string ton_ = string.Empty;
+		string vol_ = string.Empty;
 		for (int i = 0; i < SoundBase._soundlist.Count; i++)
 		{
 			rate[i] = SoundBase.do_音调转频率(SoundBase._soundlist[i].GetComponentsInChildren<UILabel>()[0].text.get_int());
 			// Every tone is played at volume 1 here, whatever its volume label shows.
-			ton[i] = 1;
+			vol[i] = 1;
 			rate_ = rate_+ SoundBase._soundlist[i].GetComponentsInChildren<UILabel>()[0].text+",";
-			ton_ = ton_+ SoundBase._soundlist[i].GetComponentsInChildren<UILabel>()[1].text+",";
+			vol_ = vol_+ SoundBase._soundlist[i].GetComponentsInChildren<UILabel>()[1].text+",";
 		}
 
 		int up过滤值 = _slider_过滤值.GetComponentInChildren<UILabel>().text.get_int();
@@ -66,7 +66,7 @@ public class DevelopRate : MonoBehaviour
 				锯齿位置.Add(i);
 			}
 		}
-		AudioClip clip 	= MakeSound.getClip_平滑音 (rate, ton,_时长.text.get_float(), int.Parse(_循环次数.text), 锯齿位置);
+		AudioClip clip 	= MakeSound.getClip_平滑音 (rate, vol,_时长.text.get_float(), int.Parse(_循环次数.text), 锯齿位置);
 		_source.clip 	= clip;
 		_source.Play ();
 	}

@@ -1010,10 +1010,10 @@ public class GuanKaBase : MonoBehaviour {
             _btn_飞船.transform.DOLocalMove(orderPos, 2f);
             _btn_飞船.transform.DOScale(new Vector3(0.5f, 0.5f, 1f), 2f);
             yield return new WaitForSeconds(2f);
-            var panel = _btn_飞船.GetComponentInChildren<SpriteRenderer>();
+            var sprite = _btn_飞船.GetComponentInChildren<SpriteRenderer>();
             DOTween.To(
-                    getter: () => { Color c = new Color(1, 1, 1, 1); panel.color = c; return c; },
-                    setter: x => panel.color = x,
+                    getter: () => { Color c = new Color(1, 1, 1, 1); sprite.color = c; return c; },
+                    setter: x => sprite.color = x,
                     new Color(1, 1, 1, 0), 1f).SetEase(Ease.InQuad);
             DOTween.To(
                getter: () => { return _pic.alpha = 1; },

@@ -77,7 +77,7 @@ public class GuanKa_paino : GuanKaBase
             return 0;
         }
 
-        float isScore = 0;
+        float totalScore = 0;
         for (int a = 0; a < i_标准音.Length; a++)
         {
             // A zero entry is treated as unset and scores nothing.
@@ -86,22 +86,22 @@ public class GuanKa_paino : GuanKaBase
                 continue;
             }
 
-            int currentScore = i_标准音[a] - i_试炼音[a];
-            if (currentScore < 0)
+            int offset = i_标准音[a] - i_试炼音[a];
+            if (offset < 0)
             {
-                currentScore = -currentScore;
+                offset = -offset;
             }
 
-            if (currentScore > miu)
+            if (offset > miu)
             {
                 continue;
             }
 
             // Credit falls linearly with pitch distance: exact gives full, 1 step gives half, 2 or
             // more give nothing.
-            isScore += (fen * (miu - currentScore)) / miu;
+            totalScore += (fen * (miu - offset)) / miu;
         }
-        return isScore;
+        return totalScore;
     }
 
     public override bool do_当前关卡是否通过(float score)

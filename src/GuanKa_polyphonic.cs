@@ -25,10 +25,10 @@ public class GuanKa_polyphonic : GuanKaBase
         for (int a = 0; a < temp.Length; a++)
         {
             AudioClip clip = common.get_本地声音("piano/" + temp[a]);
-            AudioSource _sourceObj =
+            AudioSource source =
                 SoundBase._soundlist[a].GetComponentInChildren<AudioSource>();
-            _sourceObj.clip = clip;
-            _sourceObj.Play();
+            source.clip = clip;
+            source.Play();
         }
     }
 
@@ -42,10 +42,10 @@ public class GuanKa_polyphonic : GuanKaBase
             AudioClip clip = common.get_本地声音("piano/" +
                                                  SoundBase._soundlist[a].GetComponentInChildren<UILabel>()
                                                      .text);
-            AudioSource _sourceObj =
+            AudioSource source =
                 SoundBase._soundlist[a].GetComponentInChildren<AudioSource>();
-            _sourceObj.clip = clip;
-            _sourceObj.Play();
+            source.clip = clip;
+            source.Play();
         }
     }
 
@@ -66,16 +66,16 @@ public class GuanKa_polyphonic : GuanKaBase
 
         for (int a = 0; a < array2.Length; a++)
         {
-            float jishushu = (array2[a] - array1[a]);
-            if (jishushu < 0)
+            float offset = (array2[a] - array1[a]);
+            if (offset < 0)
             {
-                jishushu = -jishushu;
+                offset = -offset;
             }
-            if (jishushu > jieshu)
+            if (offset > jieshu)
             {
-                jishushu = jieshu;
+                offset = jieshu;
             }
-            f_score += 1 - jishushu / jieshu;
+            f_score += 1 - offset / jieshu;
         }
        
         return f_score * score;

@@ -49,7 +49,7 @@ public class GuanKa_rate : GuanKaBase
             return 0;
         }
 
-        float isScore = 0;
+        float totalScore = 0;
         for (int a = 0; a < i_标准音.Length; a++)
         {
             if (i_试炼音[a] == 0)
@@ -57,22 +57,22 @@ public class GuanKa_rate : GuanKaBase
                 continue;
             }
 
-            int currentScore = i_标准音[a] - i_试炼音[a];
-            if (currentScore < 0)
+            int offset = i_标准音[a] - i_试炼音[a];
+            if (offset < 0)
             {
-                currentScore = -currentScore;
+                offset = -offset;
             }
-            if (currentScore > miu)
+            if (offset > miu)
             {
                 continue;
             }
 
             // A note within 5 earns up to 10 points less its difference divided by fen; e.g. off
             // by 2 with fen 20 gives 9.
-            isScore += (1 - currentScore / fen) * 10;
+            totalScore += (1 - offset / fen) * 10;
         }
         // Scaled so that every note exact gives 100.
-        return isScore * 100 / (i_标准音.Length * 10);
+        return totalScore * 100 / (i_标准音.Length * 10);
     }
 
     public override bool do_当前关卡是否通过(float score)

@@ -308,23 +308,23 @@ public class GuanKa_rhythm : GuanKaBase
 
     Vector3 do_随机生成位置()
     {
-        int httt = _grid_频率.GetComponent<UIWidget>().width / 2;
-        int wttt = _grid_频率.GetComponent<UIWidget>().height / 2;
+        int halfWidth = _grid_频率.GetComponent<UIWidget>().width / 2;
+        int halfHeight = _grid_频率.GetComponent<UIWidget>().height / 2;
 
-        int httt1 = common.get_rnd_含前后值(-httt, httt);
-        int wttt1 = common.get_rnd_含前后值(-wttt, wttt);
+        int x = common.get_rnd_含前后值(-halfWidth, halfWidth);
+        int y = common.get_rnd_含前后值(-halfHeight, halfHeight);
 
         // Points in this box are replaced by the centre.
-        if (httt1 > 100
-            && httt1 < 360
-            && wttt1 > (-300)
-            && wttt1 < 0)
+        if (x > 100
+            && x < 360
+            && y > (-300)
+            && y < 0)
         {
             return Vector3.zero;
         }
         else
         {
-            return new Vector3(httt1, wttt1, 0);
+            return new Vector3(x, y, 0);
         }
     }
 

@@ -70,22 +70,22 @@ public class LineMgr : MonoBehaviour
 		common.do_销毁子物体 (_UISlider);
 		pT = null;
 
-		int _roomNumber = common.get_int (slider.GetComponentInChildren<UILabel> ().text);
+		int _columnCount = common.get_int (slider.GetComponentInChildren<UILabel> ().text);
 		
-		line.SetVertexCount (_roomNumber);
-		line2.SetVertexCount (_roomNumber);
+		line.SetVertexCount (_columnCount);
+		line2.SetVertexCount (_columnCount);
 
-		f_频率 = new float[_roomNumber];
-		f_音量 = new float[_roomNumber];
+		f_频率 = new float[_columnCount];
+		f_音量 = new float[_columnCount];
 
 		float _all_width = _UISlider.GetComponent<UIWidget> ().width;
 
-		for (int i=0; i<_roomNumber; i++) {
+		for (int i=0; i<_columnCount; i++) {
 			GameObject _obj = soundAdd();
 			// The index stored as the name is what DragOver parses and what Find looks up, so it
 			// must stay the plain index.
 			_obj.name = i.ToString();
-			_obj.transform.localPosition = new Vector3(-_all_width/2 + (_all_width/_roomNumber)*i, 0, 0);
+			_obj.transform.localPosition = new Vector3(-_all_width/2 + (_all_width/_columnCount)*i, 0, 0);
 
 			line.SetPosition(i, _obj.transform.localPosition);
 			line2.SetPosition(i, _obj.transform.localPosition);
@@ -205,10 +205,10 @@ public class LineMgr : MonoBehaviour
 		UnityEngine.Debug.Log ("单音数量：" + slider.GetComponentInChildren<UILabel> ().text );
 		float _duration = common.get_float(_时长.GetComponentInChildren<UILabel> ().text);
 		UnityEngine.Debug.Log ("时长：" + _duration);
-		int _haveCount = common.get_int(_循环次数.GetComponentInChildren<UILabel> ().text);
-		UnityEngine.Debug.Log ("循环次数：" + _haveCount);
+		int _loopCount = common.get_int(_循环次数.GetComponentInChildren<UILabel> ().text);
+		UnityEngine.Debug.Log ("循环次数：" + _loopCount);
 		
-		source.clip = MakeSound.getClip_平滑音(_MakeSoundPL, _MakeSoundTD, _duration, _haveCount, null);
+		source.clip = MakeSound.getClip_平滑音(_MakeSoundPL, _MakeSoundTD, _duration, _loopCount, null);
 		source.Play ();
 	}
 }

@@ -59,7 +59,7 @@ public class PainoLop : MonoBehaviour {
         // With an empty list, both arrays are empty. The tone path then gets a zero-length clip.
         int[] c_array = new int[SoundBase._soundlist.Count];
         AudioClip[] c_audio = new AudioClip[SoundBase._soundlist.Count];
-        string absoultValue = string.Empty;
+        string s_单音频率 = string.Empty;
         for (int i_index = 0; i_index < SoundBase._soundlist.Count; i_index++)
         {
             if (_频率播放.value)
@@ -72,7 +72,7 @@ public class PainoLop : MonoBehaviour {
             {
                 c_audio[i_index] = common.get_本地声音("piano/" + SoundBase._soundlist[i_index].GetComponentInChildren<UILabel>().text);
             }
-            absoultValue += SoundBase._soundlist[i_index].GetComponentInChildren<UILabel>().text + ",";
+            s_单音频率 += SoundBase._soundlist[i_index].GetComponentInChildren<UILabel>().text + ",";
         }
 
         //播放
@@ -96,7 +96,7 @@ public class PainoLop : MonoBehaviour {
         _saveTxt.text += this.mission.频率终点 + ",单音时长：";
         _saveTxt.text += _lab_时长.text + ",单音数量：";
         _saveTxt.text += this.mission.单音数量 + "\n单音频率：";
-        _saveTxt.text += absoultValue;
+        _saveTxt.text += s_单音频率;
 
     }
 	IEnumerator do_播放钢琴(AudioClip[] c_audio)

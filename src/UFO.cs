@@ -79,8 +79,8 @@ public class UFO : MonoBehaviour
         space.transform.localPosition = new Vector3(-350, 280, 0);
         earth.GetComponent<UITexture>().alpha = 0;
         ufo.transform.localScale = Vector3.one;
-        UITexture _panel2 = sky.GetComponent<UITexture>();
-        DOTween.To(() => _panel2.alpha = 1f, x => _panel2.alpha = x, 0, 3).SetEase(Ease.InQuad);
+        UITexture _sky = sky.GetComponent<UITexture>();
+        DOTween.To(() => _sky.alpha = 1f, x => _sky.alpha = x, 0, 3).SetEase(Ease.InQuad);
         do_跳过动画(MainMgr._当前关卡序号.ToString());
 
         _btn_跳过开场动画.SetActive(false);
@@ -142,8 +142,8 @@ public class UFO : MonoBehaviour
         yield return new WaitForSeconds(1);
         _btnGrid.SetActive(true);
         ufo.transform.parent = ufo.transform.parent.parent.transform;
-        UISprite _panel = _btnGrid.GetComponent<UISprite>();
-        DOTween.To(() => _panel.alpha = 0f, x => _panel.alpha = x, 1, 2).SetEase(Ease.InQuad);
+        UISprite _sprite = _btnGrid.GetComponent<UISprite>();
+        DOTween.To(() => _sprite.alpha = 0f, x => _sprite.alpha = x, 1, 2).SetEase(Ease.InQuad);
 
     }
 
@@ -177,10 +177,10 @@ public class UFO : MonoBehaviour
         earth.transform.DOScale(Vector3.one * 4, 3);
         sky.transform.DOScale(Vector3.one * 3, 3);
 
-        UITexture _panel = earth.GetComponent<UITexture>();
-        DOTween.To(() => _panel.alpha = 1f, x => _panel.alpha = x, 0, 3);
-        UITexture _panel2 = sky.GetComponent<UITexture>();
-        DOTween.To(() => _panel2.alpha = 1f, x => _panel2.alpha = x, 0, 3);
+        UITexture _earth = earth.GetComponent<UITexture>();
+        DOTween.To(() => _earth.alpha = 1f, x => _earth.alpha = x, 0, 3);
+        UITexture _sky = sky.GetComponent<UITexture>();
+        DOTween.To(() => _sky.alpha = 1f, x => _sky.alpha = x, 0, 3);
         yield return new WaitForSeconds(3);
         sky.SetActive(false);
 

@@ -31,7 +31,7 @@ public class common : MonoBehaviour
         UITexture[] uittexs = targetObj.GetComponentsInChildren<UITexture>();
         for (int i = 0; i < uittexs.Length; i++)
         {
-            ChangeUITextureToGary(uittexs[i], gray);
+            ChangeUITextureToGray(uittexs[i], gray);
         }
 
         UISprite[] uisps = targetObj.GetComponentsInChildren<UISprite>();
@@ -40,7 +40,7 @@ public class common : MonoBehaviour
             ChangeUISpriteToGray(uisps[i], gray);
         }
     }
-    static void ChangeUITextureToGary(UITexture texture, bool toGray) //改变UITexture的shader
+    static void ChangeUITextureToGray(UITexture texture, bool toGray) //改变UITexture的shader
     {
         Shader CurShader = null;
         if (toGray)

@@ -16,8 +16,7 @@ public class Configure : MonoBehaviour
 
 	public static int get_GameData(string name)
 	{
-		int _num = PlayerPrefs.GetInt (name);
-		return _num;
+		return PlayerPrefs.GetInt (name);
 	}
 	
 	public static void set_GameData(string name, int num)

@@ -1033,7 +1033,7 @@ public class GuanKaBase : MonoBehaviour {
             yield return new WaitForSeconds(1f);
             
             _btn_飞船.SetActive(false);
-            GameObject go = do_创建下一关场景(MainMgr.mission, MainMgr._Mgr.transform);
+            do_创建下一关场景(MainMgr.mission, MainMgr._Mgr.transform);
             yield return new WaitForSeconds(3);
             GameObject.Destroy(_trans.gameObject);
 

@@ -4,10 +4,6 @@ using UnityEngine;
 
 public class GuanKaInit: MonoBehaviour
 {
-    public GuanKaInit()
-    {
-    }
-
     /// <summary>
     /// 创建调频率和弹琴
     /// </summary>

@@ -91,7 +91,7 @@ public class GuanKa_rhythm : GuanKaBase
         if (num < f_标准音.Length && _sourceObj.time - f_标准音[num] > f_允许误差)
         {
             num++;
-            _slider.value = (float)score / (num * 10);
+            _slider.value = score / (num * f_score);
         }
 
         //试听完毕
@@ -272,7 +272,7 @@ public class GuanKa_rhythm : GuanKaBase
         }
         else
         {
-            _slider.value = (float)score / (num * 10);
+            _slider.value = score / (num * f_score);
         }
     }
 

@@ -286,9 +286,7 @@ public class MakeSound : MonoBehaviour
             // Scales [-1,1] to 16-bit PCM. Values outside that range wrap when cast to short.
             intData[i] = (short)(samples[i] * rescaleFactor);
 
-            Byte[] byteArr = new Byte[2];
-
-            byteArr = BitConverter.GetBytes(intData[i]);
+            Byte[] byteArr = BitConverter.GetBytes(intData[i]);
 
             byteArr.CopyTo(bytesData, i * 2);
 

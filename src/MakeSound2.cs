@@ -48,7 +48,7 @@ public class MakeSound2 : MonoBehaviour {
 	private static float[] getData正弦波(float f_坐标, float f_振幅, int i_频率, int i_随机百分比)
 	{
 		int _周期样本数 = myFrequency / i_频率;
-		float _周期时长 = ((float)_周期样本数 / (float)myFrequency);
+		float _周期时长 = (float)_周期样本数 / myFrequency;
 		float[] _周期波形 = new float[_周期样本数];
 		
 		double _rnd = 1f;

@@ -10,7 +10,6 @@ public class MyLable : MonoBehaviour {
     public float _终值 = 100;
     // Use this for initialization
     void Start () {
-        UISlider _slider = transform.parent.GetComponent<UISlider>();
     }
 
     // Update is called once per frame

@@ -77,8 +77,7 @@ public class SoundBase : MonoBehaviour
     }
     public GameObject IconAdd(Transform trans)
     {
-        GameObject go = common.get_创建预制体("prefab/ToneObject/Icon", trans);
-        return go;
+        return common.get_创建预制体("prefab/ToneObject/Icon", trans);
     }
     private void onPress_多音琴(GameObject go, bool bpress)
     {
@@ -132,10 +131,9 @@ public class SoundBase : MonoBehaviour
         {
             y = sliderY;
         }
-        List<Vector3> l_point = new List<Vector3>();
-        Vector3 point;
-        point = new Vector3();
-        point.x = _soundlist.IndexOf(go); ;
+        List<Vector3> l_point;
+        Vector3 point = new Vector3();
+        point.x = _soundlist.IndexOf(go);
         // Maps y in [-height/2, height/2] to [0, 1]. With height 200, y = 50 gives 0.75.
         point.y = 0.5f + y / height;
         if (pos != Vector3.zero)
@@ -185,8 +183,7 @@ public class SoundBase : MonoBehaviour
         mission_调频率和弹琴 mission = (mission_调频率和弹琴)MainMgr.mission;
         // With 频率起点 1, 频率终点 24 and rate 0.5, this gives (int)12 + 1 = 13. A rate of exactly 1
         // gives 频率终点 + 1.
-        int a = (int)(rate*(( mission.频率终点 - mission.频率起点) + 1)) + mission.频率起点;
-        return a;
+        return (int)(rate*(( mission.频率终点 - mission.频率起点) + 1)) + mission.频率起点;
     }
 
     /// <summary>

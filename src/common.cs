@@ -161,9 +161,7 @@ public class common : MonoBehaviour
     public static Texture2D get_本地图片(string path)
     {
 
-        Texture2D tex2d = (Texture2D)Resources.Load(path, typeof(Texture2D));
-
-        return tex2d;
+        return (Texture2D)Resources.Load(path, typeof(Texture2D));
     }
     public static AudioClip get_本地声音(string name)
     {
@@ -178,8 +176,7 @@ public class common : MonoBehaviour
             }
         }
         // Returns a copy of the loaded clip, not the shared asset.
-        AudioClip clip = (AudioClip)Instantiate(Resources.Load("sound/" + name));
-        return clip;
+        return (AudioClip)Instantiate(Resources.Load("sound/" + name));
     }
 
     public static GameObject get_创建预制体(string path, Transform trans)

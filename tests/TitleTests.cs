@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The title screen (jobs 1-7) and the progress file's rules.</summary>
+/// <summary>The title screen and the progress file's rules.</summary>
 public class TitleTests
 {
     const string Grid = "UI Root/btn/scorllView/Scroll View/grid/";

@@ -27,8 +27,8 @@ public class GuanKa_rhythm : GuanKaBase
     UISprite _score_redGreen;
     //评分可视化3个级别:红.橙.绿
 
-    Sprite ss;
-    Sprite s1;
+    Sprite sprite_飞船;
+    Sprite sprite_吃惊;
     //飞船的两个贴图
 
     int i_当前节奏点;
@@ -46,8 +46,8 @@ public class GuanKa_rhythm : GuanKaBase
         _point = _btn_试音.transform.Find("point").GetComponent<UISprite>();
         _point.enabled = false;
         _score_redGreen = _slider.GetComponent<UISprite>();
-        ss = _btn_飞船.GetComponentInChildren<SpriteRenderer>().sprite;
-        s1 = Resources.Load("Image/ufoTX/光之子吃惊", typeof(Sprite)) as Sprite;
+        sprite_飞船 = _btn_飞船.GetComponentInChildren<SpriteRenderer>().sprite;
+        sprite_吃惊 = Resources.Load("Image/ufoTX/光之子吃惊", typeof(Sprite)) as Sprite;
     }
 
     private void Update()
@@ -74,14 +74,14 @@ public class GuanKa_rhythm : GuanKaBase
             _sourceObj.time - f_标准音[i_当前节奏点] >= 0f
             && _sourceObj.time - f_标准音[i_当前节奏点] < 0.1)
         {
-            _btn_飞船.GetComponentInChildren<SpriteRenderer>().sprite = s1;
+            _btn_飞船.GetComponentInChildren<SpriteRenderer>().sprite = sprite_吃惊;
             _point.enabled = true;
         }
         // The cue is cleared from 0.1 s after the beat, then the next beat is cued.
         if (i_当前节奏点 < f_标准音.Length &&
             _sourceObj.time - f_标准音[i_当前节奏点] >= 0.1)
         {
-            _btn_飞船.GetComponentInChildren<SpriteRenderer>().sprite = ss;
+            _btn_飞船.GetComponentInChildren<SpriteRenderer>().sprite = sprite_飞船;
             _point.enabled = false;
             i_当前节奏点++;
         }
@@ -233,7 +233,7 @@ public class GuanKa_rhythm : GuanKaBase
         }
 
         //换贴图
-        _btn_飞船.GetComponentInChildren<SpriteRenderer>().sprite = ss;
+        _btn_飞船.GetComponentInChildren<SpriteRenderer>().sprite = sprite_飞船;
         _point.enabled = false;
 
         if (_mission.序号 == 9)
